@@ -1,0 +1,58 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace AutomationRenderConsole.Tests
+{
+    public class ProgramTests : IDisposable
+    {
+        readonly string scratch = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+
+        public void Dispose()
+        {
+            Directory.Delete(scratch, true);
+        }
+
+        /// <summary>
+        /// Runs stubs/run as a user would, in a scratch folder that is also the temp folder.
+        /// </summary>
+        string Run(params string[] names)
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "stubs", "run")))
+                root = Path.GetDirectoryName(root.TrimEnd('/'));
+            Directory.CreateDirectory(scratch);
+            var info = new ProcessStartInfo("bash", String.Format("\"{0}/stubs/run\" {1}", root, String.Join(" ", names)))
+            {
+                WorkingDirectory = scratch,
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            };
+            info.EnvironmentVariables["TMPDIR"] = scratch;
+            using (Process p = Process.Start(info))
+            {
+                string output = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                Assert.Equal(0, p.ExitCode);
+                return output;
+            }
+        }
+
+        [Fact]
+        public void NoNamesPrintsUsage()
+        {
+            Assert.Contains("Usage: AutomationRenderConsole.exe [CutsceneName]", Run());
+        }
+
+        [Fact]
+        public void MissingFaceAndDeletedNamesAreNotSent()
+        {
+            string output = Run("NOPE", "AGT_CIA2_INT_P5_T04", "AGT_OLD_P1_T01");
+            Assert.Contains("Scanning Depot: //dlc/heist/art\nScanning Depot: //depot/main/art\n", output);
+            Assert.Contains("Error: No FBX file found in depot for NOPE AGT_CIA2_INT_P5_T04 AGT_OLD_P1_T01", output);
+            Assert.DoesNotContain("Sending to Capture", output);
+            Assert.False(File.Exists(Path.Combine(scratch, "captureTemp.txt")));
+        }
+    }
+}
