@@ -10,7 +10,7 @@ namespace AutomationRenderConsole
 {
     class DBConnection
     {
-        static string connectionString = "Data Source=sql-server.example;Initial Catalog=CaptureRenders;Integrated Security=True";
+        static string connectionString = Environment.GetEnvironmentVariable("CAPTURE_RENDERS_DB") ?? "Data Source=sql-server.example;Initial Catalog=CaptureRenders;Integrated Security=True";
         static string procedureName = "SetCaptureRequest";
 
         /// <summary>

@@ -54,5 +54,25 @@ namespace AutomationRenderConsole.Tests
             Assert.DoesNotContain("Sending to Capture", output);
             Assert.False(File.Exists(Path.Combine(scratch, "captureTemp.txt")));
         }
+
+        [Fact]
+        public void FoundNamesAreCapturedAndRequested()
+        {
+            string output = Run("AGT_CIA1_EXT_P1_T03", "hst_int_p2_t01.fbx");
+            string main = "//depot/main/art/animation/cutscene/!!scenes/AGT/AGT_CIA1_EXT_P1_T03.fbx";
+            string dlc = "//dlc/heist/art/animation/cutscene/!!scenes/HST/HST_INT_P2_T01.fbx";
+            Assert.Contains("Sending to Capture: " + main, output);
+            Assert.Contains("Sending to Capture: " + dlc, output);
+            Assert.Equal(new[] {
+                @"frame_capture x:\dlc\heist\art\animation\cutscene\!!scenes\HST\HST_INT_P2_T01.fbx #RESOLUTION=1024x576",
+                @"frame_capture x:\depot\main\art\animation\cutscene\!!scenes\AGT\AGT_CIA1_EXT_P1_T03.fbx #RESOLUTION=1024x576",
+                "exit" }, File.ReadAllLines(Path.Combine(scratch, "captureTemp.txt")));
+            Assert.True(File.Exists(Path.Combine(scratch, "x:/main/art/animation/cutscene/!!scenes/AGT/AGT_CIA1_EXT_P1_T03.fbx")));
+            Assert.True(File.Exists(Path.Combine(scratch, "x:/dlc/heist/art/animation/cutscene/!!scenes/HST/HST_INT_P2_T01.fbx")));
+            Assert.Contains(@"Capture: x:\depot\main\art\animation\cutscene\!!scenes\AGT\AGT_CIA1_EXT_P1_T03.fbx at 1024x576", output);
+            Assert.Contains(@"Capture: x:\dlc\heist\art\animation\cutscene\!!scenes\HST\HST_INT_P2_T01.fbx at 1024x576", output);
+            Assert.Matches(@"SetCaptureRequest @ProjectID=1 @Name=AGT_CIA1_EXT_P1_T03 @CaptureRequested=\S+ @FBXFile=" + main + " @FBXRev=4", output);
+            Assert.Matches(@"SetCaptureRequest @ProjectID=1 @Name=HST_INT_P2_T01 @CaptureRequested=\S+ @FBXFile=" + dlc + " @FBXRev=7", output);
+        }
     }
 }
