@@ -50,18 +50,23 @@ namespace AutomationRenderConsole
                    // The extension is stripped, so "X" and "X.fbx" search alike.
                    string sFilename = Path.GetFileNameWithoutExtension(filename);
                    string sBaseDir = project.Value.DefaultBranch.Art;
+                   // A name already found in an earlier project is not searched again.
+                   if (fbxFiles.Any(f => Path.GetFileNameWithoutExtension(f.m_File).ToLower() == sFilename.ToLower()))
+                       continue;
 
                    p4file fbx = SearchDepot(sFilename, sBaseDir );
                    if (fbx != null)
                    {
                        fbxFiles.Add(fbx);
                        Console.WriteLine( "Sending to Capture: {0}",fbx.m_Fullpath);
-                       // This break leaves only the inner loop, so later projects are still
-                       // scanned. A name found in two projects is added twice.
+                       // This break leaves the inner loop; the check below leaves the outer one,
+                       // so no later project is scanned once every name is found.
                        if (fbxFiles.Count == filenames.Length)
                            break;
                    }
                }
+               if (fbxFiles.Count == filenames.Length)
+                   break;
             }
 
             if (fbxFiles.Count > 0)
@@ -69,8 +74,8 @@ namespace AutomationRenderConsole
                 List<string> syncFiles = new List<string>();
                 foreach (p4file file in fbxFiles)
 	            {
-                    // //depot/a.fbx becomes x:/a.fbx, and //dlc/a.fbx becomes x:/dlc/a.fbx.
-                    string localPath = file.m_Fullpath.Replace("//depot", "x:");
+                    // //depot/a.fbx becomes x:/depot/a.fbx, and //dlc/a.fbx becomes x:/dlc/a.fbx.
+                    string localPath = file.m_Fullpath.Replace("//depot", "x:/depot");
                     localPath = localPath.Replace("//", "x:/");
                     // An empty placeholder is made only where no local file exists. Existing files
                     // are left untouched.
@@ -81,7 +86,7 @@ namespace AutomationRenderConsole
                         {
                             di.Create();
                         }
-                        File.Create(localPath);
+                        File.Create(localPath).Close();
                     }
                 }
 

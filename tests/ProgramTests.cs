@@ -56,6 +56,13 @@ namespace AutomationRenderConsole.Tests
         }
 
         [Fact]
+        public void NameInTwoProjectsIsSentOnce()
+        {
+            Assert.DoesNotContain("Scanning Depot: //depot/main/art", Run("HST_INT_P2_T01"));
+            Assert.DoesNotContain("Sending to Capture: //depot/main/art", Run("HST_INT_P2_T01", "NOPE"));
+        }
+
+        [Fact]
         public void FoundNamesAreCapturedAndRequested()
         {
             string output = Run("AGT_CIA1_EXT_P1_T03", "hst_int_p2_t01.fbx");
@@ -67,7 +74,7 @@ namespace AutomationRenderConsole.Tests
                 @"frame_capture x:\dlc\heist\art\animation\cutscene\!!scenes\HST\HST_INT_P2_T01.fbx #RESOLUTION=1024x576",
                 @"frame_capture x:\depot\main\art\animation\cutscene\!!scenes\AGT\AGT_CIA1_EXT_P1_T03.fbx #RESOLUTION=1024x576",
                 "exit" }, File.ReadAllLines(Path.Combine(scratch, "captureTemp.txt")));
-            Assert.True(File.Exists(Path.Combine(scratch, "x:/main/art/animation/cutscene/!!scenes/AGT/AGT_CIA1_EXT_P1_T03.fbx")));
+            Assert.True(File.Exists(Path.Combine(scratch, "x:/depot/main/art/animation/cutscene/!!scenes/AGT/AGT_CIA1_EXT_P1_T03.fbx")));
             Assert.True(File.Exists(Path.Combine(scratch, "x:/dlc/heist/art/animation/cutscene/!!scenes/HST/HST_INT_P2_T01.fbx")));
             Assert.Contains(@"Capture: x:\depot\main\art\animation\cutscene\!!scenes\AGT\AGT_CIA1_EXT_P1_T03.fbx at 1024x576", output);
             Assert.Contains(@"Capture: x:\dlc\heist\art\animation\cutscene\!!scenes\HST\HST_INT_P2_T01.fbx at 1024x576", output);
