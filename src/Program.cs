@@ -36,13 +36,13 @@ namespace AutomationRenderConsole
             // Perforce commands run from the main project's root.
             p4Utils.init( Config.mConfig.Project.Root );
 
-            var pJects = Config.mConfig.DLCProjects;
+            var projects = Config.mConfig.DLCProjects;
             // The main project is added to the DLC project dictionary itself so that it is scanned
             // too. Add throws if that name is already a key.
-            pJects.Add( Config.mConfig.Project.Name, Config.mConfig.Project);
+            projects.Add( Config.mConfig.Project.Name, Config.mConfig.Project);
 
             List<p4file> fbxFiles = new List<p4file>();
-            foreach( var project in pJects )
+            foreach( var project in projects )
             {
                Console.WriteLine("Scanning Depot: {0}", project.Value.DefaultBranch.Art );
                foreach( string filename in filenames )

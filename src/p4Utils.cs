@@ -41,12 +41,12 @@ namespace AutomationRenderConsole
             {
 			    P4Record record = recordSet[i];
 
-			    string buildname = record["depotFile"];
+			    string depotFile = record["depotFile"];
 			    string rev = record["rev"];
 			    string time = record["time"];
 
 			    // A depot path containing "face" in any letter case is skipped.
-			    if (!buildname.ToLower().Contains("face"))
+			    if (!depotFile.ToLower().Contains("face"))
 			    {
                     p4file file = new p4file( record );
 				    fileData.Add(file);
