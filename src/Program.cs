@@ -71,7 +71,6 @@ namespace AutomationRenderConsole
 
             if (fbxFiles.Count > 0)
             {
-                List<string> syncFiles = new List<string>();
                 foreach (p4file file in fbxFiles)
 	            {
                     // //depot/a.fbx becomes x:/depot/a.fbx, and //dlc/a.fbx becomes x:/dlc/a.fbx.
@@ -110,8 +109,7 @@ namespace AutomationRenderConsole
         {
             p4file file = null;
 
-            List<p4file> fileList = new List<p4file>();
-            fileList = p4Utils.getDepotFiles(baseDir + P4_CUTSCENEPATH, "fbx");
+            List<p4file> fileList = p4Utils.getDepotFiles(baseDir + P4_CUTSCENEPATH, "fbx");
             foreach (p4file fileData in fileList)
             {
                 if (Path.GetFileNameWithoutExtension(fileData.m_File.ToLower()) == filename.ToLower())

@@ -27,10 +27,7 @@ namespace AutomationRenderConsole
 		        // The depot time counts seconds from the 1970 epoch, so 86400 gives one day later.
 		        // UInt32.Parse throws on a missing or non-numeric value. The result carries no UTC
 		        // kind.
-		        DateTime NewerThan = new DateTime(1970,1,1);
-		        NewerThan = NewerThan.AddSeconds(UInt32.Parse(record["time"]));
-        		
-		        m_Time = NewerThan;
+		        m_Time = new DateTime(1970,1,1).AddSeconds(UInt32.Parse(record["time"]));
 	        }
     }
 }

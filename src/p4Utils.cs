@@ -34,16 +34,13 @@ namespace AutomationRenderConsole
 		    // becomes path/...fbx, which matches any file name ending in fbx at any depth.
 		    files[1] = string.Format( "{0}/...{1}", nPath, ext );
 
-		    P4RecordSet tmp = p4.Run("files", files);
-		    P4Record[] recordSet = tmp.Records;
+		    P4Record[] recordSet = p4.Run("files", files).Records;
 
 		    for (int i = 0; i < recordSet.Length; ++i) 
             {
 			    P4Record record = recordSet[i];
 
 			    string depotFile = record["depotFile"];
-			    string rev = record["rev"];
-			    string time = record["time"];
 
 			    // A depot path containing "face" in any letter case is skipped.
 			    if (!depotFile.ToLower().Contains("face"))
@@ -57,8 +54,7 @@ namespace AutomationRenderConsole
 
         public static void syncFiles( List<String> fileList )
         {
-            String[] array = fileList.ToArray();
-            P4RecordSet tmp = p4.Run("sync", array);
+            p4.Run("sync", fileList.ToArray());
         }
     }
 }
